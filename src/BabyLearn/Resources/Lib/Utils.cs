@@ -29,6 +29,7 @@ namespace BabyLearn.Resources.Lib
         public int Id { get; set; }
         public string Title { get; set; }
         public string Sound1 { get; set; }
+        public string Sound2 { get; set; }
         public string Color { get; set; }
     }
     public class JsonMonth
@@ -42,6 +43,7 @@ namespace BabyLearn.Resources.Lib
         public int Id { get; set; }
         public string Title { get; set; }
         public string Sound1 { get; set; }
+        public string Sound2 { get; set; }
     }
     public class JsonShape
     {

@@ -4,7 +4,6 @@ using Android.App;
 using Java.Lang;
 using Android.Media;
 using Android.Views;
-using Android.Webkit;
 using Android.Content;
 using Android.Widget;
 using Android.Graphics;
@@ -14,9 +13,7 @@ using System.Threading.Tasks;
 using System.Collections.Generic;
 using Newtonsoft.Json;
 using BabyLearn.Resources.Lib;
-using R = Android.Resource;
 using Fragment = Android.Support.V4.App.Fragment;
-using BabyLearn.Resources.Helper;
 using System;
 using Android.Views.Animations;
 
