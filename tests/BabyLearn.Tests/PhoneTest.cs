@@ -1,0 +1,20 @@
+using Device;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace BabyLearn.Tests
+{
+    // Each test launches BabyLearn on the phone, as `dotnet run --project stubs/Device` does, with its own data folder.
+    public abstract class PhoneTest : IDisposable
+    {
+        protected readonly string Data = Directory.CreateTempSubdirectory("babylearn").FullName;
+        protected readonly Phone Phone;
+
+        protected PhoneTest() { Phone = new Phone(Data); }
+
+        // Runs the commands and returns the last screen.
+        protected string Do(params string[] commands) => commands.Select(Phone.Do).Last();
+
+        public void Dispose() => Directory.Delete(Data, true);
+    }
+}
