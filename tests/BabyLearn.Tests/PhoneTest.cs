@@ -13,7 +13,13 @@ namespace BabyLearn.Tests
         protected PhoneTest() { Phone = new Phone(Data); }
 
         // Runs the commands and returns the last screen.
-        protected string Do(params string[] commands) => commands.Select(Phone.Do).Last();
+        protected string Do(params string[] commands)
+        {
+            var screen = "";
+            foreach (var command in commands)
+                screen = Phone.Do(command);
+            return screen;
+        }
 
         public void Dispose() => Directory.Delete(Data, true);
     }
