@@ -108,6 +108,9 @@ namespace Device
             return string.Join(" ", parts.Where(p => p != null));
         }
 
+        // The view with that id that is shown on the screen.
+        public View Find(string id) => Views().FirstOrDefault(v => v.Id != 0 && Name(v.Id) == id && Shown(v));
+
         IEnumerable<View> Views() => activity.IsFinished ? [] : activity.ContentView.Views();
 
         bool Shown(View view) => Views().Where(v => v is ViewGroup g && g.Children.Contains(view)).All(Shown) && view.Visibility == ViewStates.Visible;
