@@ -16,8 +16,6 @@ namespace Android.OS
 
         public override void Post(SendOrPostCallback d, object state) => queue.Add((d, state));
 
-        public override SynchronizationContext CreateCopy() => this;
-
         // Runs the action on the main thread, then what it queued.
         internal void Run(Action action) => Loop(action, 0);
 
