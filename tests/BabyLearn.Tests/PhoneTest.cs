@@ -10,6 +10,9 @@ namespace BabyLearn.Tests
         protected readonly string Data = Directory.CreateTempSubdirectory("babylearn").FullName;
         protected readonly Phone Phone;
 
+        // A test blocks its pool thread while the phone waits; the timers behind the app's delays need others.
+        static PhoneTest() => ThreadPool.SetMinThreads(8, 8);
+
         protected PhoneTest() { Phone = new Phone(Data); }
 
         // Runs the commands and returns the last screen.
