@@ -42,9 +42,7 @@ namespace Android.App
             Current = new Application(app, dataDir);
             var type = app.GetTypes().Single(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
             var activity = (Activity)Activator.CreateInstance(type);
-            activity.Label = type.GetCustomAttribute<ActivityAttribute>().Label;
-            if (activity.Label?.StartsWith("@string/") == true)
-                activity.Label = Current.resources.GetString(Current.resources.Id("String", activity.Label.Substring(8)));
+            activity.Label = Current.resources.Text(type.GetCustomAttribute<ActivityAttribute>().Label);
             Current.MainLooper.Run(() =>
             {
                 activity.OnCreate(null);

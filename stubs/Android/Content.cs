@@ -190,8 +190,15 @@ namespace Android.Content.Res
         internal string Name(int id, string type = null) =>
             names.TryGetValue(id, out var name) && (type == null || name.type == type) ? name.name : throw new NotFoundException("Resource ID #0x" + id.ToString("x"));
 
-        internal int Id(string type, string name) =>
-            ids.TryGetValue((type, name), out var id) ? id : throw new NotFoundException($"No {type} resource named {name}");
+        // The id of a name, or of a reference such as "@+id/NAME" or "@drawable/NAME".
+        internal int Id(string type, string reference)
+        {
+            var name = reference.Substring(reference.IndexOf('/') + 1);
+            return ids.TryGetValue((type, name), out var id) ? id : throw new NotFoundException($"No {type} resource named {name}");
+        }
+
+        // A literal text, or the string that "@string/NAME" names.
+        internal string Text(string value) => value?.StartsWith("@string/") == true ? GetString(Id("String", value)) : value;
 
         // The file behind a layout, menu or drawable id.
         internal string File(int id, string type, string folder) =>

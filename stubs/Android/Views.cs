@@ -74,10 +74,10 @@ namespace Android.Views
             view.Context = context;
             var id = (string)element.Attribute(android + "id");
             if (id != null)
-                view.Id = context.Resources.Id("Id", id.Substring(id.IndexOf('/') + 1));
+                view.Id = context.Resources.Id("Id", id);
             var text = (string)element.Attribute(android + "text");
             if (view is Android.Widget.TextView textView && text != null)
-                textView.Text = text.StartsWith("@string/") ? context.Resources.GetString(context.Resources.Id("String", text.Substring(8))) : text;
+                textView.Text = context.Resources.Text(text);
             foreach (var child in element.Elements())
                 ((ViewGroup)view).AddView(Create(child));
             return view;
@@ -138,8 +138,8 @@ namespace Android.Views
                 string id = (string)item.Attribute(android + "id"), icon = (string)item.Attribute(android + "icon");
                 ((Menu)menu).Items.Add(new MenuItem
                 {
-                    ItemId = resources.Id("Id", id.Substring(id.IndexOf('/') + 1)),
-                    Icon = icon == null ? 0 : resources.Id("Drawable", icon.Substring(icon.IndexOf('/') + 1)),
+                    ItemId = resources.Id("Id", id),
+                    Icon = icon == null ? 0 : resources.Id("Drawable", icon),
                 });
             }
         }
