@@ -1,5 +1,5 @@
 // Stand-in for Android.Media.MediaPlayer. It decodes nothing: a started player counts as playing
-// until it is paused or disposed, and the phone shows it as playing.
+// until it is paused or disposed; the phone shows each start.
 using System;
 using Android.App;
 using Java.IO;

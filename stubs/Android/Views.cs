@@ -26,7 +26,7 @@ namespace Android.Views
         public Drawable Background { get; set; }
         public float PivotX { get; set; }
         public float PivotY { get; set; }
-        public Animation Animation { get; private set; }
+        public Animation Animation { get; internal set; }
         internal Color? BackgroundColor;
 
         public void SetBackgroundColor(Color color) => BackgroundColor = color;

@@ -6,6 +6,7 @@ using Android.App;
 using Android.Gms.Ads;
 using Android.Support.V7.App;
 using Android.Views;
+using Android.Views.Animations;
 using Android.Widget;
 
 namespace Device
@@ -80,8 +81,12 @@ namespace Device
                     foreach (var view in fragment.View.Views().Where(v => v.Id != 0 || v is TextView { Text: not null }))
                         screen.AppendLine("  " + Line(view));
                 }
-            foreach (var player in app.Players.Distinct().Where(p => p.IsPlaying))
+            foreach (var view in Views())
+                view.Animation = null;
+            // A sound is short: shown on the screen of the command that started it; the looping music while it plays.
+            foreach (var player in app.Players.Distinct().Where(p => !p.Looping || p.IsPlaying))
                 screen.AppendLine($"sound: {player.Source}{(player.Looping ? " (looping)" : "")}");
+            app.Players.RemoveAll(p => !p.Looping || !p.IsPlaying);
             foreach (var intent in app.Started)
                 screen.AppendLine($"started: {intent}");
             app.Started.Clear();
@@ -105,11 +110,10 @@ namespace Device
                 parts.Add("hidden");
             if (!view.Enabled)
                 parts.Add("disabled");
+            if (view.Animation is RotateAnimation)
+                parts.Add("rotating");
             return string.Join(" ", parts.Where(p => p != null));
         }
-
-        // The view with that id that is shown on the screen.
-        public View Find(string id) => Views().FirstOrDefault(v => v.Id != 0 && Name(v.Id) == id && Shown(v));
 
         IEnumerable<View> Views() => activity.IsFinished ? [] : activity.ContentView.Views();
 

@@ -1,6 +1,3 @@
-using Android.App;
-using Android.Views.Animations;
-
 namespace BabyLearn.Tests
 {
     public class LessonTests : PhoneTest
@@ -42,10 +39,12 @@ namespace BabyLearn.Tests
         [MemberData(nameof(Lesson.All), MemberType = typeof(Lesson))]
         public void PlayAndThePictureSayTheItemAgain(Lesson lesson)
         {
-            Do("tap " + lesson.Button, "tap " + lesson.Play, "tap " + lesson.Picture);
+            var play = Do("tap " + lesson.Button, "tap " + lesson.Play);
+            var picture = Phone.Do("tap " + lesson.Picture);
 
-            Assert.Equal(3, Application.Current.Players.Count(p => p.Source == lesson.Sound(0)));
-            Assert.IsType<RotateAnimation>(Phone.Find(lesson.Picture).Animation);
+            Assert.EndsWith($"\nsound: {lesson.Sound(0)}\n", play);
+            Assert.Matches($"  {lesson.Picture} .* rotating\n", picture);
+            Assert.EndsWith($"\nsound: {lesson.Sound(0)}\n", picture);
         }
 
         [Theory]
@@ -97,7 +96,8 @@ namespace BabyLearn.Tests
             var stopped = Do("tap btnNumbers", "tap btn_Autoplay", "tap btn_Autoplay", "wait 2300");
             var later = Phone.Do("wait 2300");
 
-            Assert.Equal(stopped, later);
+            Assert.StartsWith(later, stopped);
+            Assert.DoesNotContain("sound:", later);
         }
     }
 }
