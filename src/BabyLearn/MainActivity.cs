@@ -285,6 +285,7 @@ namespace BabyLearn
                 {
                     try
                     {
+                        player.Dispose();
                         player = new MediaPlayer();
                         player.Looping = true;
                         string Filename = "start.mp3";
@@ -294,7 +295,8 @@ namespace BabyLearn
                         player.PrepareAsync();
                         player.Prepared += (s, e) =>
                         {
-                            player.Start();
+                            if (s == player)
+                                player.Start();
                         };
                     }
                     catch (Java.Lang.IllegalArgumentException e)

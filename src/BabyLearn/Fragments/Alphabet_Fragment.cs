@@ -287,7 +287,8 @@ namespace BabyLearn.Fragments
                     player.PrepareAsync();
                     player.Prepared += (s, e) =>
                     {
-                        player.Start();
+                        if (s == player)
+                            player.Start();
                     };
                 }
                 catch (IllegalArgumentException e)

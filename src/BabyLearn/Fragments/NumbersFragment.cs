@@ -296,7 +296,8 @@ namespace BabyLearn.Fragments
         }
         private void OnPlayerPrepared(object s, EventArgs e)
         {
-            player.Start();
+            if (s == player)
+                player.Start();
         }
         #endregion
     }

@@ -231,7 +231,8 @@ namespace BabyLearn.Fragments
                     var descriptor = Android.App.Application.Context.Assets.OpenFd(filepath + soundname);
                     player.Prepared +=(s, e)=>
                     {
-                        player.Start();
+                        if (s == player)
+                            player.Start();
                     };
                     player.SetDataSource(descriptor.FileDescriptor, descriptor.StartOffset, descriptor.Length);
                     player.PrepareAsync();

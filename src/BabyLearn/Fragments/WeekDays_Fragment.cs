@@ -253,7 +253,8 @@ namespace BabyLearn.Fragments
                     player.PrepareAsync();
                     player.Prepared += (s, e) =>
                     {
-                        player.Start();
+                        if (s == player)
+                            player.Start();
                     };
                 }
                 catch (Java.Lang.IllegalArgumentException ex)
