@@ -90,6 +90,17 @@ namespace BabyLearn.Tests
             Assert.Contains($"  {lesson.Play} Button \"Play\"\n", stopped);
         }
 
+        // Off and on again within its two seconds: the first run ends, and autoplay keeps one pace.
+        [Theory]
+        [MemberData(nameof(Lesson.All), MemberType = typeof(Lesson))]
+        public void AutoplayRestartedAtOnceStepsOneItemAtATime(Lesson lesson)
+        {
+            var screen = Do("tap " + lesson.Button, "tap " + lesson.Autoplay, "tap " + lesson.Autoplay, "tap " + lesson.Autoplay, "wait 2300");
+
+            Assert.Contains(lesson.Shows(1), screen);
+            Assert.Contains($"sound: {lesson.Sound(1)}\n", screen);
+        }
+
         [Fact]
         public void StoppedAutoplayMovesNoMore()
         {

@@ -22,6 +22,7 @@ namespace BabyLearn.Fragments
     public class Alphabet_Fragment : Android.Support.V4.App.Fragment
     {
         public bool startplay;
+        int autoplayRun;
         MediaPlayer player = new MediaPlayer();
 
         List<JsonAlphabit> list;
@@ -102,6 +103,7 @@ namespace BabyLearn.Fragments
             else
             {
                 startplay = true;
+                autoplayRun++;
                 var drawable = this.Context.GetDrawable(Resource.Drawable.playp);
                 btn_autoplay.Background = drawable;
                 var isplay = false;
@@ -114,9 +116,12 @@ namespace BabyLearn.Fragments
 
             }
 
+            var run = autoplayRun;
             while (startplay)
             {
                 await Task.Delay(2000);
+                if (run != autoplayRun)
+                    break;
 
                 Current_index++;
                 btn_Pre.Visibility = ViewStates.Visible;

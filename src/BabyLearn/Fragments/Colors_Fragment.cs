@@ -40,6 +40,7 @@ namespace BabyLearn.Fragments
         protected AdView mAdView;
 
         public bool startplay = false;
+        private int autoplayRun;
 
         public override void OnCreate(Bundle savedInstanceState)
         {
@@ -106,6 +107,7 @@ namespace BabyLearn.Fragments
             }
 
             this.startplay = true;
+            var run = ++this.autoplayRun;
 
             var autobtnimg1 = this.Context.GetDrawable(Resource.Drawable.autoplaySide);
             this.btn_autoplay.Background = autobtnimg1;
@@ -120,6 +122,8 @@ namespace BabyLearn.Fragments
             while (this.startplay)
             {
                 await Task.Delay(2000);
+                if (run != this.autoplayRun)
+                    break;
 
                 this.Current_index++;
                 this.btn_Pre.Visibility = ViewStates.Visible;

@@ -29,6 +29,7 @@ namespace BabyLearn.Fragments
         protected AdView mAdView;
 
         public bool startplay = false;
+        int autoplayRun;
         public override void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
@@ -82,6 +83,7 @@ namespace BabyLearn.Fragments
             else
             {
                 startplay = true;
+                autoplayRun++;
 
                 var drawable = Context.GetDrawable(Resource.Drawable.pauseloop);
                 btn_autoplay.Background = drawable;
@@ -95,9 +97,12 @@ namespace BabyLearn.Fragments
 
 
             }
+            var run = autoplayRun;
             while (startplay)
             {
                 await Task.Delay(2000);
+                if (run != autoplayRun)
+                    break;
                 Current_index++;
                 btn_Pre.Visibility = ViewStates.Visible;
                 if (Current_index == (list.Count - 1))

@@ -32,6 +32,7 @@ namespace BabyLearn.Fragments
         View view;
         protected AdView mAdView;
         public bool startplay;
+        private int autoplayRun;
         
         public override void OnCreate(Bundle savedInstanceState)
         {
@@ -90,6 +91,7 @@ namespace BabyLearn.Fragments
             }
 
             startplay = true;
+            var run = ++autoplayRun;
             sdrawable = Context.GetDrawable(Resource.Drawable.autoplay_stop);
             btn_autoplay.Background = sdrawable;
 
@@ -103,6 +105,8 @@ namespace BabyLearn.Fragments
             while (startplay)
             {
                 await Task.Delay(2000);
+                if (run != autoplayRun)
+                    break;
                 Current_index = Current_index + 1;
                 btn_Pre.Visibility = ViewStates.Visible;
 
