@@ -101,6 +101,16 @@ namespace BabyLearn.Tests
             Assert.Contains($"sound: {lesson.Sound(1)}\n", screen);
         }
 
+        // Home stops autoplay; closing the app then releases the lesson, which says nothing more.
+        [Theory]
+        [MemberData(nameof(Lesson.All), MemberType = typeof(Lesson))]
+        public void ClosedAppSaysNothingMore(Lesson lesson)
+        {
+            var closed = Do("tap " + lesson.Button, "tap " + lesson.Autoplay, "menu v_Home", "back", "wait 2300");
+
+            Assert.EndsWith("closed\n", closed);
+        }
+
         [Fact]
         public void StoppedAutoplayMovesNoMore()
         {

@@ -355,6 +355,9 @@ namespace BabyLearn.Fragments
         {
             if (mAdView != null)
                 mAdView.Destroy();
+            startplay = false;
+            player.Dispose();
+            player = null;
 
             base.OnDestroy();
         }

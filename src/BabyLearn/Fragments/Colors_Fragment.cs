@@ -316,6 +316,9 @@ namespace BabyLearn.Fragments
             {
                 this.mAdView.Destroy();
             }
+            this.startplay = false;
+            this.player.Dispose();
+            this.player = null;
 
             base.OnDestroy();
         }

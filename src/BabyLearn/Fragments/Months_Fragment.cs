@@ -280,6 +280,9 @@ namespace BabyLearn.Fragments
             {
                 mAdView.Destroy();
             }
+            startplay = false;
+            player.Dispose();
+            player = null;
             base.OnDestroy();
         }
     }

@@ -296,6 +296,9 @@ namespace BabyLearn.Fragments
         {
             if (mAdView != null)
                 mAdView.Destroy();
+            startplay = false;
+            player.Dispose();
+            player = null;
             base.OnDestroy();
         }
         private void OnPlayerPrepared(object s, EventArgs e)

@@ -288,6 +288,9 @@ namespace BabyLearn.Fragments
             {
                 mAdView.Destroy();
             }
+            startplay = false;
+            player.Dispose();
+            player = null;
             base.OnDestroy();
         }
     }

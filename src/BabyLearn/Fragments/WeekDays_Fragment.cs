@@ -309,6 +309,9 @@ namespace BabyLearn.Fragments
             {
                 this.mAdView.Destroy();
             }
+            this.startplay = false;
+            this.player.Dispose();
+            this.player = null;
 
             base.OnDestroy();
         }
