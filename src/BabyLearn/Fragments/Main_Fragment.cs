@@ -26,24 +26,24 @@ namespace BabyLearn.Fragments
     {
 #region declaration
         
-        private Button _button1;
-        private Button _button2;
-        private Button _button3;
-        private Button _button4;
-        private Button _button5;
-        private Button _button6;
-        private Button _button7;
-        private Button _button8;
-        private Button _button009;
+        private Button _btnAlphabet;
+        private Button _btnNumbers;
+        private Button _btnWeekDays;
+        private Button _btnYearSeasons;
+        private Button _btnMonths;
+        private Button _btnColors;
+        private Button _btnShapes;
+        private Button _btnShareApp;
+        private Button _btnGiveStars;
 
         private InterstitialAd mInterstitialAd;
         private class AdListener : Android.Gms.Ads.AdListener {
-            private Main_Fragment that;
-            public AdListener(Main_Fragment t) {
-                this.that = t;
+            private Main_Fragment fragment;
+            public AdListener(Main_Fragment fragment) {
+                this.fragment = fragment;
             }
             public override void OnAdClosed() {
-                this.that.RequestNewInterstitial();
+                this.fragment.RequestNewInterstitial();
             }
         }
 #endregion
@@ -61,9 +61,9 @@ namespace BabyLearn.Fragments
             MainActivity activity = (MainActivity)this.Context;
 
             #region load button listener
-            this._button1 = view.FindViewById<Button>(Resource.Id.btnAlphabet);
+            this._btnAlphabet = view.FindViewById<Button>(Resource.Id.btnAlphabet);
            
-                this._button1.Click += (object sender, EventArgs e) =>
+                this._btnAlphabet.Click += (object sender, EventArgs e) =>
                 {
                     
                     if (mInterstitialAd.IsLoaded)
@@ -73,9 +73,9 @@ namespace BabyLearn.Fragments
                     activity.GetfragmentByName("alphabet_Fragment");
                 };
            
-            this._button2 = view.FindViewById<Button>(Resource.Id.btnNumbers);
+            this._btnNumbers = view.FindViewById<Button>(Resource.Id.btnNumbers);
            
-                this._button2.Click += (object sender, EventArgs e) =>
+                this._btnNumbers.Click += (object sender, EventArgs e) =>
                 {
                     if (mInterstitialAd.IsLoaded)
                     {
@@ -84,9 +84,9 @@ namespace BabyLearn.Fragments
                     activity.GetfragmentByName("numbers_Fragment");
                 };
             
-            this._button3 = view.FindViewById<Button>(Resource.Id.btnWeekDays);
+            this._btnWeekDays = view.FindViewById<Button>(Resource.Id.btnWeekDays);
             
-                this._button3.Click += (object sender, EventArgs e) =>
+                this._btnWeekDays.Click += (object sender, EventArgs e) =>
                 {
                     if (mInterstitialAd.IsLoaded)
                     {
@@ -96,9 +96,9 @@ namespace BabyLearn.Fragments
                 };
            
 
-            this._button4 = view.FindViewById<Button>(Resource.Id.btnYearSeasons);
+            this._btnYearSeasons = view.FindViewById<Button>(Resource.Id.btnYearSeasons);
            
-                this._button4.Click += (object sender, EventArgs e) =>
+                this._btnYearSeasons.Click += (object sender, EventArgs e) =>
                 {
                     if (mInterstitialAd.IsLoaded)
                     {
@@ -108,9 +108,9 @@ namespace BabyLearn.Fragments
                 };
           
 
-            this._button5 = view.FindViewById<Button>(Resource.Id.btnMonths);
+            this._btnMonths = view.FindViewById<Button>(Resource.Id.btnMonths);
             
-                this._button5.Click += (object sender, EventArgs e) =>
+                this._btnMonths.Click += (object sender, EventArgs e) =>
                 {
                     if (mInterstitialAd.IsLoaded)
                     {
@@ -120,9 +120,9 @@ namespace BabyLearn.Fragments
                 };
             
 
-            this._button6 = view.FindViewById<Button>(Resource.Id.btnColors);
+            this._btnColors = view.FindViewById<Button>(Resource.Id.btnColors);
        
-                this._button6.Click += (object sender, EventArgs e) =>
+                this._btnColors.Click += (object sender, EventArgs e) =>
                 {
                     if (mInterstitialAd.IsLoaded)
                     {
@@ -132,9 +132,9 @@ namespace BabyLearn.Fragments
                 };
             
 
-            this._button7 = view.FindViewById<Button>(Resource.Id.btnShapes);
+            this._btnShapes = view.FindViewById<Button>(Resource.Id.btnShapes);
             
-                this._button7.Click += (object sender, EventArgs e) =>
+                this._btnShapes.Click += (object sender, EventArgs e) =>
                 {
                     if (mInterstitialAd.IsLoaded)
                     {
@@ -144,17 +144,17 @@ namespace BabyLearn.Fragments
                 };
            
 
-            this._button8 = view.FindViewById<Button>(Resource.Id.btnShareApp);
+            this._btnShareApp = view.FindViewById<Button>(Resource.Id.btnShareApp);
            
-                this._button8.Click += (object sender, EventArgs e) =>
+                this._btnShareApp.Click += (object sender, EventArgs e) =>
                 {
                     ShareApp();
                 };
            
 
-            this._button009 = view.FindViewById<Button>(Resource.Id.btnGiveStars);
+            this._btnGiveStars = view.FindViewById<Button>(Resource.Id.btnGiveStars);
             
-                this._button009.Click += (object sender, EventArgs e) =>
+                this._btnGiveStars.Click += (object sender, EventArgs e) =>
                 {
                     GiveStars();
                 };
