@@ -21,7 +21,7 @@ namespace BabyLearn.Fragments
     public class Shapes_Fragment : Android.Support.V4.App.Fragment
     {
         MediaPlayer player = new MediaPlayer();
-        List<JsonSeason> list = new List<JsonSeason>();
+        List<JsonShape> list = new List<JsonShape>();
         Button btn_autoplay, btn_reset, btn_Next, btn_Pre, btn_Play;
         ImageButton btn_Shapes;
         int Current_index = 0;
@@ -142,7 +142,7 @@ namespace BabyLearn.Fragments
             using (StreamReader sr = new StreamReader(Resources.Assets.Open("Shapes.json")))
             {
                 string json = sr.ReadToEnd();
-                list = JsonConvert.DeserializeObject<List<JsonSeason>>(json);
+                list = JsonConvert.DeserializeObject<List<JsonShape>>(json);
             }
         }
         void setDefault()
