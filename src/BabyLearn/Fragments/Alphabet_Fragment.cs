@@ -212,9 +212,9 @@ namespace BabyLearn.Fragments
 
         public void SetAlphabit(bool withsound)
         {
-            var script = (int)typeof(Resource.Drawable)
+            var imageResource = (int)typeof(Resource.Drawable)
                 .GetField(list[Current_index].Title.ToLower()).GetValue(null);
-            btn_Alphabit.SetImageResource(script);
+            btn_Alphabit.SetImageResource(imageResource);
             if (withsound)
             {
                 Playsound("FalphabitSound/", 1);
