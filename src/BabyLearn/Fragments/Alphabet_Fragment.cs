@@ -329,7 +329,7 @@ namespace BabyLearn.Fragments
             btn_Alphabit.StartAnimation(rotateAnimation);
         }
 
-        void bk(object s, EventArgs e)
+        void OnPlayerPrepared(object s, EventArgs e)
         {
             player.Start();
         }

@@ -323,7 +323,7 @@ namespace BabyLearn.Fragments
             base.OnDestroy();
         }
 
-        private void bg(object s, EventArgs e)
+        private void OnPlayerPrepared(object s, EventArgs e)
         {
             this.player.Start();
         }
