@@ -325,17 +325,16 @@ namespace BabyLearn
        
         public static void set_sound_state(string state)
         {
-            var prefsmm = Application.Context.GetSharedPreferences("main_dt", FileCreationMode.Private);
-            var edit = prefsmm.Edit();
+            var prefs = Application.Context.GetSharedPreferences("main_dt", FileCreationMode.Private);
+            var edit = prefs.Edit();
             edit.PutString("sound_state", state);
             edit.Commit();
         }
 
         public string get_sound_state()
         {
-            var prefsmm = Application.Context.GetSharedPreferences("main_dt", FileCreationMode.Private);
-            string autolan = prefsmm.GetString("sound_state", "1");
-            return autolan;
+            var prefs = Application.Context.GetSharedPreferences("main_dt", FileCreationMode.Private);
+            return prefs.GetString("sound_state", "1");
         }
     }       
 }
