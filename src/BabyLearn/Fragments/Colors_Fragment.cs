@@ -75,12 +75,12 @@ namespace BabyLearn.Fragments
             this.btn_Play.Click += btn_Play_click;
             this.btn_Color.Click += btn_Play_img_click;
 
-            bool hidebutton = true;
-            this.btn_reset.Visibility = hidebutton ? ViewStates.Visible : ViewStates.Invisible;
-            this.btn_Next.Enabled = hidebutton;
-            this.btn_Pre.Enabled = hidebutton;
-            this.btn_Play.Visibility = hidebutton ? ViewStates.Visible : ViewStates.Invisible;
-            this.btn_Color.Enabled = hidebutton;
+            bool showbuttons = true;
+            this.btn_reset.Visibility = showbuttons ? ViewStates.Visible : ViewStates.Invisible;
+            this.btn_Next.Enabled = showbuttons;
+            this.btn_Pre.Enabled = showbuttons;
+            this.btn_Play.Visibility = showbuttons ? ViewStates.Visible : ViewStates.Invisible;
+            this.btn_Color.Enabled = showbuttons;
             FillList();
             setDefault();
             return view;
@@ -97,12 +97,12 @@ namespace BabyLearn.Fragments
 
                 this.startplay = false;
 
-                bool hidebutton = true;
-                this.btn_reset.Visibility = hidebutton ? ViewStates.Visible : ViewStates.Invisible;
-                this.btn_Next.Enabled = hidebutton;
-                this.btn_Pre.Enabled = hidebutton;
-                this.btn_Play.Visibility = hidebutton ? ViewStates.Visible : ViewStates.Invisible;
-                this.btn_Color.Enabled = hidebutton;
+                bool showbuttons = true;
+                this.btn_reset.Visibility = showbuttons ? ViewStates.Visible : ViewStates.Invisible;
+                this.btn_Next.Enabled = showbuttons;
+                this.btn_Pre.Enabled = showbuttons;
+                this.btn_Play.Visibility = showbuttons ? ViewStates.Visible : ViewStates.Invisible;
+                this.btn_Color.Enabled = showbuttons;
                 return;
             }
 
@@ -112,12 +112,12 @@ namespace BabyLearn.Fragments
             var autobtnimg1 = this.Context.GetDrawable(Resource.Drawable.autoplaySide);
             this.btn_autoplay.Background = autobtnimg1;
 
-            bool hidebutton1 = false;
-            this.btn_reset.Visibility = hidebutton1 ? ViewStates.Visible : ViewStates.Invisible;
-            this.btn_Next.Enabled = hidebutton1;
-            this.btn_Pre.Enabled = hidebutton1;
-            this.btn_Play.Visibility = hidebutton1 ? ViewStates.Visible : ViewStates.Invisible;
-            this.btn_Color.Enabled = hidebutton1;
+            bool showbuttons1 = false;
+            this.btn_reset.Visibility = showbuttons1 ? ViewStates.Visible : ViewStates.Invisible;
+            this.btn_Next.Enabled = showbuttons1;
+            this.btn_Pre.Enabled = showbuttons1;
+            this.btn_Play.Visibility = showbuttons1 ? ViewStates.Visible : ViewStates.Invisible;
+            this.btn_Color.Enabled = showbuttons1;
 
             while (this.startplay)
             {
