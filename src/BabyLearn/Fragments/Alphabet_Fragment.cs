@@ -290,11 +290,7 @@ namespace BabyLearn.Fragments
                     player.SetDataSource(afd.FileDescriptor, afd.StartOffset, afd.Length);
 
                     player.PrepareAsync();
-                    player.Prepared += (s, e) =>
-                    {
-                        if (s == player)
-                            player.Start();
-                    };
+                    player.Prepared += OnPlayerPrepared;
                 }
                 catch (IllegalArgumentException e)
                 {
@@ -331,7 +327,8 @@ namespace BabyLearn.Fragments
 
         void OnPlayerPrepared(object s, EventArgs e)
         {
-            player.Start();
+            if (s == player)
+                player.Start();
         }
 
 

@@ -261,11 +261,7 @@ namespace BabyLearn.Fragments
 
                     player.SetDataSource(afd.FileDescriptor, afd.StartOffset, afd.Length);
                     player.PrepareAsync();
-                    player.Prepared += (s, e) =>
-                    {
-                        if (s == player)
-                            player.Start();
-                    };
+                    player.Prepared += OnPlayerPrepared;
                 }
                 catch (Java.Lang.IllegalArgumentException ex)
                 {
@@ -325,7 +321,8 @@ namespace BabyLearn.Fragments
 
         private void OnPlayerPrepared(object s, EventArgs e)
         {
-            this.player.Start();
+            if (s == this.player)
+                this.player.Start();
         }
     }
 }

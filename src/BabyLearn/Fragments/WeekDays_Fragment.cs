@@ -255,11 +255,7 @@ namespace BabyLearn.Fragments
 
                     player.SetDataSource(afd.FileDescriptor, afd.StartOffset, afd.Length);
                     player.PrepareAsync();
-                    player.Prepared += (s, e) =>
-                    {
-                        if (s == player)
-                            player.Start();
-                    };
+                    player.Prepared += OnPlayerPrepared;
                 }
                 catch (Java.Lang.IllegalArgumentException ex)
                 {
@@ -318,7 +314,8 @@ namespace BabyLearn.Fragments
 
         private void OnPlayerPrepared(object s, EventArgs e)
         {
-            this.player.Start();
+            if (s == this.player)
+                this.player.Start();
         }
     }
 }
